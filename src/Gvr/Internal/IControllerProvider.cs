@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Gvr.Internal
+{
+    interface IControllerProvider
+    {
+        void ReadState(ControllerState outState);
+        void OnPause();
+        void OnResume();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICancler {
+
+    void _CancleDownload();
+}

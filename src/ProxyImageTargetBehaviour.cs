@@ -1,0 +1,121 @@
+using UnityEngine;
+using System;
+using System.Runtime.InteropServices;
+using System.Collections;
+using Vuforia;
+
+public class ProxyImageTargetBehaviour : MonoBehaviour
+{
+	public string _trackableName;
+	public string _dataSetName;
+	
+	private VOAugmentItem _augmentItem;
+	private enum Videotype {FIT=0, SCALED=1};
+
+	private GameObject _augmetedPrefab;
+	private GameObject _augmetedVideoPrefab;
+	private GameObject _augmetedVideoButtonPrefab;
+	private GameObject _augmetedVideoButtonIconPrefab;
+	private GameObject _augmetedNoInternetIconPrefab;
+
+	
+	private GameObject _infoQuadPrefab;
+	
+	private int i;
+	
+	public void _Assemble(string trackableName, string dataSetName){
+		_trackableName = trackableName ;
+		_dataSetName = dataSetName;
+		
+		FetchAndPlaceContent();
+	}
+	
+	private void FetchAndPlaceContent ()
+	{		
+		_augmentItem = TargetContentManager._FetchAugmentItem (_trackableName, _dataSetName);
+
+		if(_augmentItem == null){
+			Debug.Log("Destroy :: " +name);
+			GameObject go = GameObject.Find(name);
+			go.SetActive(false);
+			return;
+		}
+
+		switch (_augmentItem._type) {
+		case AugmentItemType.VIDEO_FIT:
+				StartCoroutine("InstantateVideo", Videotype.FIT);
+			break;
+		case AugmentItemType.VIDEO_SCALED:
+			StartCoroutine("InstantateVideo", Videotype.SCALED);
+			break;
+		case AugmentItemType.PREFAB_INFO:
+				StartCoroutine("InstantateObjects");
+
+				string [] t = _augmentItem._itemMetaData.Split ('_');
+				_augmetedPrefab.GetComponentInChildren<ObjectInfoScript> ()._canShowInfo = true;
+				Debug.Log ("mata Data ::  " + _augmentItem._itemMetaData);
+				Debug.Log ("########## mata Data ::  " + t.Length);
+
+				if (t.Length > 1) {
+					_augmetedPrefab.GetComponentInChildren<ObjectInfoScript> ()._titel = t [0];
+					_augmetedPrefab.GetComponentInChildren<ObjectInfoScript> ()._description = t [1];
+				} else {
+					_augmetedPrefab.GetComponentInChildren<ObjectInfoScript> ()._description = _augmentItem._itemMetaData;
+				}
+			break;
+		case AugmentItemType.PREFAB_INTERACTABLE:
+				StartCoroutine("InstantateObjects");
+				break;
+			case AugmentItemType.PREFAB_PLAYABLE:
+					break;
+			case AugmentItemType.PREFAB_STATIC:
+					break;
+		}
+	}
+
+	private	IEnumerator InstantateVideo (Videotype v) {
+		
+		Debug.Log ("I am not a video" + _trackableName + " , " + _augmentItem._assetBundlePrefab);
+		
+		_augmetedVideoPrefab = GameObject.Instantiate (PrefabBank._videoPrefab) as GameObject;
+		_augmetedVideoButtonPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonPrefab) as GameObject;
+		_augmetedVideoButtonIconPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonIconPrefab) as GameObject;
+		_augmetedNoInternetIconPrefab = GameObject.Instantiate (PrefabBank._noInternetIconPrefab) as GameObject;
+
+		Debug.Log("@@@@@@@@ " + (_augmetedPrefab == null));
+			
+		while(_augmetedVideoPrefab == null || _augmetedVideoButtonPrefab == null || _augmetedVideoButtonIconPrefab == null){
+			yield return null;
+		}
+		
+		_augmetedVideoPrefab.transform.SetParent(transform);
+		_augmetedVideoButtonPrefab.transform.SetParent(transform);
+		_augmetedVideoButtonIconPrefab.transform.SetParent(transform);
+		_augmetedNoInternetIconPrefab.transform.SetParent(transform);
+
+		_augmetedNoInternetIconPrefab.transform.position = Vector3.up *0.1f;
+			
+		if(v == Videotype.FIT){
+		
+		} else if(v == Videotype.SCALED){
+		
+		}
+
+}
+	
+	private	IEnumerator InstantateObjects ()
+	{	
+		Debug.Log ("I am not a video" + _trackableName + " , " + _augmentItem._assetBundlePrefab);
+
+		AssetBundle ab = GD._assetBundles[_augmentItem._assetBundleName];
+		_augmetedPrefab = Instantiate(ab.LoadAsset(_augmentItem._assetBundlePrefab)) as GameObject;
+
+		Debug.Log("@@@@@@@@ " + (_augmetedPrefab == null));
+		
+		while(_augmetedPrefab == null){
+			yield return null;
+		}
+		
+		_augmetedPrefab.transform.SetParent(transform);
+	}
+}
