@@ -43,6 +43,7 @@ public class DataSetDownloaderLocalMode : MonoBehaviour
         _dataSetPathLOCAL = Application.persistentDataPath + "/vault/dataset/";
         _XMLFilePathLOCAL = _dataSetPathLOCAL + _dataSetName + ".xml";
         _ZIPFilePathLOCAL = _dataSetPathLOCAL + _dataSetName + ".zip";
+        _ZIPFilePathSERVER = _URLSERVER + "v" + GD._currentAppVersion + "/" + _dataSetName + ".zip";
         _UNZIPPathLOCAL = _dataSetPathLOCAL;
     } 
 

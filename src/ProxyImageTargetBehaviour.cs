@@ -67,8 +67,10 @@ public class ProxyImageTargetBehaviour : MonoBehaviour
 				StartCoroutine("InstantateObjects");
 				break;
 			case AugmentItemType.PREFAB_PLAYABLE:
+					StartCoroutine("InstantateObjects");
 					break;
 			case AugmentItemType.PREFAB_STATIC:
+					StartCoroutine("InstantateObjects");
 					break;
 		}
 	}
@@ -99,6 +101,20 @@ public class ProxyImageTargetBehaviour : MonoBehaviour
 		
 		} else if(v == Videotype.SCALED){
 		
+		}
+
+		MediaPlayerCtrl _player = _augmetedVideoPrefab.GetComponent<MediaPlayerCtrl>();
+		EMTPlayButton _playButton = _augmetedVideoButtonPrefab.GetComponent<EMTPlayButton>();
+		_player.m_strFileName = _augmentItem._itemMetaData;
+		_player._playButton = _playButton;
+		_playButton._videoPlayer = _player;
+		_player._countdownText = _playButton.GetTextMesh();
+		_player._playButtonIcon = _augmetedVideoButtonIconPrefab;
+		_player._noInternetIcon = _augmetedNoInternetIconPrefab;
+
+		if(!string.IsNullOrEmpty(_augmentItem._assetBundlePrefab)){
+			StartCoroutine("InstantateObjects");
+			_player._3DObject = _augmetedPrefab.transform;
 		}
 
 }

@@ -41,8 +41,8 @@ public class preLoading : MonoBehaviour
         }
         else
         {
-            // Offline, no scene change happens here and the version check stays not done.
-            GD._isVersionCheckDone = false;
+            // Offline, the app goes on to the main menu with the version check not done.
+            _ContinueToMainMenu();
         }
     }
 
