@@ -17,6 +17,7 @@ public abstract class AppTest : IDisposable
 	static readonly Dictionary<FieldInfo, object> initialGD = typeof(GD).GetFields(BindingFlags.Static | BindingFlags.Public).Where(f => !f.IsLiteral).ToDictionary(f => f, f => f.GetValue(null));
 	protected static readonly string Content = FindContent(AppContext.BaseDirectory);
 	protected readonly string Data = Directory.CreateTempSubdirectory("ar-data-").FullName;
+	string served;
 
 	protected AppTest()
 	{
@@ -31,6 +32,7 @@ public abstract class AppTest : IDisposable
 	{
 		Engine.Unload();
 		Directory.Delete(Data, true);
+		if (served != null) Directory.Delete(served, true);
 	}
 
 	static string FindContent(string dir) { return Directory.Exists(Path.Combine(dir, "stubs/content")) ? Path.Combine(dir, "stubs/content") : FindContent(Path.GetDirectoryName(dir.TrimEnd('/'))); }
@@ -46,7 +48,7 @@ public abstract class AppTest : IDisposable
 	/// <summary>Serves a copy of the content with these files changed (null text removes one).</summary>
 	protected void Serve(params (string path, string text)[] files)
 	{
-		string root = Directory.CreateTempSubdirectory("ar-content-").FullName;
+		string root = served = Directory.CreateTempSubdirectory("ar-content-").FullName;
 		foreach (string f in Directory.GetFiles(Content, "*", SearchOption.AllDirectories))
 		{
 			string target = Path.Combine(root, Path.GetRelativePath(Content, f));

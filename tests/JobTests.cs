@@ -34,6 +34,8 @@ public class JobTests : AppTest
 		Assert.Equal("3. Downloading Models...", Get<Text>("SliderMessage").text);
 		Assert.Equal("Estimated download size : 2 MB", Get<Text>("EstimatedSize").text);
 		Assert.Equal(Color.black, Get<Image>("step3").color);
+		Assert.Equal("50 %", Get<Text>("SliderProgress").text);
+		Assert.Equal(0.5f, Get<Image>("Slider").fillAmount);
 		Do("wait 2");
 		Assert.Equal("mainmenu", Engine.ActiveScene);
 		foreach (string v in new[] { "v1", "v2" })
