@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 	public enum EaseType { linear, easeInOutCubic }
 
 	private Vector3 _from, _to;
@@ -42,7 +42,6 @@ public class iTween : MonoBehaviour
 		_elapsed += Time.deltaTime;
 		float p = _time > 0 ? _elapsed / _time : 1;
 		if (_loopType == LoopType.pingPong) { p %= 2; if (p > 1) p = 2 - p; }
-		else if (_loopType == LoopType.loop) p %= 1;
 		else if (p >= 1) { p = 1; enabled = false; }
 		if (_easeType == EaseType.easeInOutCubic) p = p < 0.5f ? 4 * p * p * p : 1 - (float)Math.Pow(-2 * p + 2, 3) / 2;
 		transform.localScale = Vector3.Lerp(_from, _to, p);

@@ -68,7 +68,10 @@ public class JobTests : AppTest
 	public void EveryMappedTargetGetsItsContentAndAnUnmappedOneIsHidden()
 	{
 		OpenAR();
-		Assert.NotNull(Find("IT_wheel/wheel(Clone)/rim"));
+		Renderer rim = Get<Renderer>("IT_wheel/wheel(Clone)/rim");
+		Assert.False(rim.enabled);
+		Do("track wheel");
+		Assert.True(rim.enabled && rim.GetComponent<Collider>().enabled);
 		Assert.NotNull(Find("IT_seat/seat(Clone)"));
 		Assert.NotNull(Find("IT_door/door(Clone)"));
 		Assert.Equal("car.mp4", Get<MediaPlayerCtrl>("IT_car/0").m_strFileName);

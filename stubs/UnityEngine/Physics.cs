@@ -18,7 +18,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches { get { return Engine.touches; } }
-		public static int touchCount { get { return Engine.touches.Length; } }
 		public static Touch GetTouch(int index) { return Engine.touches[index]; }
 	}
 

@@ -53,7 +53,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	/// <summary>A load takes effect at the end of the frame.</summary>
 	public static class SceneManager

@@ -10,7 +10,7 @@ namespace Vuforia
 {
 	public static class VuforiaUnity
 	{
-		public enum StorageType { STORAGE_APP, STORAGE_APPRESOURCE, STORAGE_ABSOLUTE }
+		public enum StorageType { STORAGE_ABSOLUTE }
 	}
 
 	/// <summary>Sits on the AR camera; calls the started callbacks at its Start.</summary>
