@@ -114,7 +114,7 @@ namespace UnityEngine
 			Frame(t);
 		}
 
-		public static string PathOf(GameObject g)
+		internal static string PathOf(GameObject g)
 		{
 			Transform p = g.transform.parent;
 			return p == null ? g.name : PathOf(p.gameObject) + "/" + g.name;

@@ -142,7 +142,7 @@ namespace UnityEngine
 	{
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal string methodName;
-		internal int readyFrame, lastFrame;
+		internal int readyFrame;
 		internal Coroutine waitFor;
 		internal bool done;
 	}
