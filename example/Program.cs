@@ -101,6 +101,8 @@ public static class Program
 			if (c is Collider col) parts.Add("collider " + (col.enabled ? "on" : "off"));
 			if (c is MediaPlayerCtrl video) parts.Add("video " + video.GetCurrentState() + " volume=" + video._volume);
 		}
+		Vector3 p = g.transform.localPosition;
+		if (p.x != 0 || p.y != 0 || p.z != 0) parts.Add("position=" + p);
 		Vector3 s = g.transform.localScale;
 		if (s.x != 1 || s.y != 1 || s.z != 1) parts.Add("scale=" + s);
 		Vector3 e = g.transform.localEulerAngles;
