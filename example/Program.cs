@@ -95,7 +95,7 @@ public static class Program
 		{
 			if (c is Text text) parts.Add("text=\"" + text.text + "\"");
 			if (c is TextMesh mesh) parts.Add("text=\"" + mesh.text + "\"");
-			if (c is Image image) parts.Add("fill=" + image.fillAmount + " color=" + image.color + (image.sprite != null ? " sprite=" + image.sprite.name : ""));
+			if (c is Image image) parts.Add((image.enabled ? "" : "hidden ") + "fill=" + image.fillAmount + " color=" + image.color + (image.sprite != null ? " sprite=" + image.sprite.name : ""));
 			if (c is Scrollbar bar) parts.Add("value=" + bar.value);
 			if (c is Renderer r) parts.Add("renderer " + (r.enabled ? "on" : "off") + (r.sharedMaterial != null ? " color=" + r.sharedMaterial.color : ""));
 			if (c is Collider col) parts.Add("collider " + (col.enabled ? "on" : "off"));

@@ -66,7 +66,7 @@ public static class Scenes
 		Set(ui, "_loadingPanel", loading);
 		Set(ui, "_updatePanel2", Panel("UpdatePanel2", m, ("Ok", ui._updatePanel2_ok)));
 		Set(ui, "_noInternetPanel", Panel("NoInternetPanel", m, ("Ok", ui._noInternetPanel_ok)));
-		Obj("UpdateIcon", m, typeof(UpdateListener));
+		Obj("UpdateIcon", m, typeof(Image), typeof(UpdateListener));
 		Obj("InternetCheck", null, typeof(InternetCheck));
 	}
 

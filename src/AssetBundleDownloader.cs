@@ -31,8 +31,9 @@ public class AssetBundleDownloader : MonoBehaviour, ICancler
 
 	void Update()
 	{
-		if(!GD._isInternetAvailable)
+		if(!GD._isInternetAvailable && _canShowProgress)
 		{
+			_canShowProgress = false;
 			PLEventManager.Notify_DownloadFailEvent();
 		}
 
@@ -75,6 +76,7 @@ public class AssetBundleDownloader : MonoBehaviour, ICancler
 
 		_canShowProgress = false;
 		GD._commonDownloader = null;
+		www.Dispose();
 		PLEventManager.Notify_CheckNextAssetBundleEvent();
 	}
 

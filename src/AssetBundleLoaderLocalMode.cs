@@ -33,6 +33,7 @@ public class AssetBundleLoaderLocalMode : MonoBehaviour
 		_assetBundleURL = "http://content.example/demo/assets/unity3d/assetbundles/";
 		if(GD._assetBundles == null)
 		{
+			GD._assetBundles = new System.Collections.Generic.Dictionary<string, AssetBundle>();
 			_assetBundleURL = _assetBundleURL + "abv" + _abCounter;
 			_StartAssetBundleDownlad();
 		}
@@ -78,6 +79,7 @@ public class AssetBundleLoaderLocalMode : MonoBehaviour
 		Debug.Log("AssetBundle loaded successfully.");
 
 		GD._assetBundles.Add("abv"+_abCounter,www.assetBundle);
+		www.Dispose();
 		_abCounter ++;
 
 		AssetbundleLoading();

@@ -32,8 +32,9 @@ public class DataSetDownloader : MonoBehaviour, ICancler
 
 	void Update()
 	{
-		if(!GD._isInternetAvailable)
+		if(!GD._isInternetAvailable && _canShowProgress)
 		{
+			_canShowProgress = false;
 			PLEventManager.Notify_DownloadFailEvent();
 		}
 
@@ -70,6 +71,7 @@ public class DataSetDownloader : MonoBehaviour, ICancler
 
 		_canShowProgress = false;
 		GD._commonDownloader = null;
+		www.Dispose();
 		PLEventManager.Notify_CheckNextDataSetEvent();
 	}
 

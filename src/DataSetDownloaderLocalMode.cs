@@ -95,6 +95,7 @@ public class DataSetDownloaderLocalMode : MonoBehaviour
         } else {
             File.WriteAllBytes (_ZIPFilePathLOCAL, _wwwZipDataSet.bytes);
             ZipUtil.Unzip (_ZIPFilePathLOCAL, _UNZIPPathLOCAL);
+            _wwwZipDataSet.Dispose();
                         
             yield return new WaitForSeconds (1.5f);
     

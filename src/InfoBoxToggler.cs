@@ -18,6 +18,7 @@ public class InfoBoxToggler : MonoBehaviour
     void Start ()
     {
         _label.text = _infoBoxCanvas.activeSelf ? "Hide Info Markers" : "Show Info Marker";
+        _infoBoxCanvasLastState = _infoBoxCanvas.activeSelf;
     }
 
     public void _Toggle (  )

@@ -42,5 +42,6 @@ public class InternetCheck : MonoBehaviour {
 			Invoke("_CheckInternet", 10);
 			PLEventManager.Notify_InternetAvailableInGamePlay();
 		}
+		www.Dispose();
 	}
 }

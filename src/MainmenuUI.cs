@@ -259,6 +259,7 @@ public class MainmenuUI : MonoBehaviour
 				
 				Debug.Log("XML from server failed.");
 			}
+			_wwwVersionXML.Dispose();
 		}
 	}
 

@@ -95,7 +95,7 @@ public class ProxyImageTargetBehaviour : MonoBehaviour
 		_augmetedVideoButtonIconPrefab.transform.SetParent(transform);
 		_augmetedNoInternetIconPrefab.transform.SetParent(transform);
 
-		_augmetedNoInternetIconPrefab.transform.position = Vector3.up *0.1f;
+		_augmetedNoInternetIconPrefab.transform.localPosition = Vector3.up *0.1f;
 			
 		if(v == Videotype.FIT){
 		

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class UpdateListener : MonoBehaviour {
 	private bool _isPlaying;
@@ -17,7 +18,7 @@ public class UpdateListener : MonoBehaviour {
 		if(GD._isUpdateAvailabe && !_isPlaying)
 		{
 			_isPlaying = true;
-			this.gameObject.SetActive(true);
+			GetComponent<Image>().enabled = true;
 			_Starpingpong();
 		}
 
@@ -25,13 +26,15 @@ public class UpdateListener : MonoBehaviour {
 		{
 			_isPlaying = false;
 
-			if(this.gameObject.activeSelf)
+			// The icon is hidden, not deactivated, so this Update keeps running and shows it when an
+			// update becomes available.
+			if(GetComponent<Image>().enabled)
 			{
 				iTween.Stop(this.gameObject);
 				// The scale is reset after stopping the tween so the next pulse starts from normal
 				// size.
 				this.transform.localScale = Vector3.one;
-				this.gameObject.SetActive(false);
+				GetComponent<Image>().enabled = false;
 			}
 		}
 

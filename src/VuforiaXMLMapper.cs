@@ -77,8 +77,9 @@ public class VuforiaXMLMapper : MonoBehaviour , ICancler
 
     private void Update()
     {
-        if (!GD._isInternetAvailable)
+        if (!GD._isInternetAvailable && _canShowProgress)
         {
+            _canShowProgress = false;
             PLEventManager.Notify_DownloadFailEvent();
         }
         if ((_canShowProgress) && (_wwwMapXML != null) && (_currentProgressVal < _wwwMapXML.progress))
@@ -127,12 +128,13 @@ public class VuforiaXMLMapper : MonoBehaviour , ICancler
                 _augmentItems = serializer.Deserialize(reader) as VOVuforiaMappingXML;
             }
 
-            GD._estimatedDownloadSize += (float.Parse(_augmentItems._size));
+            GD._estimatedDownloadSize += (float.Parse(_augmentItems._size, System.Globalization.CultureInfo.InvariantCulture));
             //------------------------------------------
             _SaveXML();
 
             _canShowProgress = false;
             GD._commonDownloader = null;
+            _wwwMapXML.Dispose();
 
             PLEventManager.Notify_CheckNextMappingXMLEvent();
 

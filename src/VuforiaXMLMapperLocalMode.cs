@@ -65,6 +65,11 @@ public class VuforiaXMLMapperLocalMode : MonoBehaviour
                 if (GD._augmentItems != null)
                 {
                     GD._augmentItems.Clear();
+                    // Bundles still loaded from the last visit are unloaded, or their files can't be loaded again.
+                    foreach (AssetBundle bundle in GD._assetBundles.Values)
+                    {
+                        if (bundle != null) bundle.Unload(false);
+                    }
                     GD._assetBundles.Clear();
                 }
                 else

@@ -93,6 +93,7 @@ public class preLoading : MonoBehaviour
             _ContinueToMainMenu();
             Debug.LogError(_wwwVersionXML.error);
         }
+        _wwwVersionXML.Dispose();
     }
 
     private void _ContinueToMainMenu()

@@ -67,11 +67,14 @@ public class videoplayerUI : MonoBehaviour
     /// </summary>
     void HandleTap(bool isautoplay)
     {
+        // A tap that hits no player leaves the current one and its countdown as they are.
+        MediaPlayerCtrl _pickedMediaPlayer = isautoplay ? null : this.PickVideo(mTouchStartPos);
+        if (!isautoplay && _pickedMediaPlayer == null) return;
         // Stops any pending countdown or retry first, so two start sequences never run at once.
         cancelHandleTaproutine();
         if (!isautoplay)
         {
-            _currentMediaPlayer = this.PickVideo(mTouchStartPos);
+            _currentMediaPlayer = _pickedMediaPlayer;
         }
 
         if (_currentMediaPlayer != null)
@@ -255,10 +258,13 @@ public class videoplayerUI : MonoBehaviour
             {
                 _currentMediaPlayer.Pause();
             }
-            // Assumes the 3D object has a ZoomingObject child; without one this line throws.
-            _camManager._Object2 = _currentMediaPlayer._3DObject.GetComponentInChildren<ZoomingObject>()._zoomingObjectref;
-            _camManager._Object = _camManager._Object2;
-            _currentMediaPlayer._3DObject.gameObject.SetActive(true);
+            if (_currentMediaPlayer._3DObject != null)
+            {
+                // Assumes the 3D object has a ZoomingObject child; without one this line throws.
+                _camManager._Object2 = _currentMediaPlayer._3DObject.GetComponentInChildren<ZoomingObject>()._zoomingObjectref;
+                _camManager._Object = _camManager._Object2;
+                _currentMediaPlayer._3DObject.gameObject.SetActive(true);
+            }
 
         }
         // The proxy player is handled as well, because _currentMediaPlayer may be null while a
@@ -269,9 +275,12 @@ public class videoplayerUI : MonoBehaviour
             {
                 _proxyMediaPlayer.Pause();
             }
-            _camManager._Object2 = _proxyMediaPlayer._3DObject.GetComponentInChildren<ZoomingObject>()._zoomingObjectref;
-            _camManager._Object = _camManager._Object2;
-            _proxyMediaPlayer._3DObject.gameObject.SetActive(true);
+            if (_proxyMediaPlayer._3DObject != null)
+            {
+                _camManager._Object2 = _proxyMediaPlayer._3DObject.GetComponentInChildren<ZoomingObject>()._zoomingObjectref;
+                _camManager._Object = _camManager._Object2;
+                _proxyMediaPlayer._3DObject.gameObject.SetActive(true);
+            }
 
         }
         if(_infoBoxTogglerRef!=null)
@@ -367,6 +376,7 @@ public class videoplayerUI : MonoBehaviour
             PrefabBank._infobtn.SetActive(false);
         }
         StopCoroutine("DelayedHandleTap");
+        StopCoroutine("callaiainHandleTap");
         // Clearing the current player means a later autoplay or tap has to pick a player again.
         _currentMediaPlayer = null;
         MediaPlayerCtrl[] _allPLayers = FindObjectsOfType<MediaPlayerCtrl>();
@@ -451,9 +461,9 @@ public class videoplayerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Replays the video by clearing the finished flag and simulating a lose-then-find of the
-    /// marker's parent object. That resets the UI and, for autoplay players, restarts the countdown
-    /// path.
+    /// Replays the video from its start by clearing the finished flag, showing the video surface and
+    /// play collider again as a find does, and simulating a lose-then-find of the marker's parent
+    /// object. That resets the UI and, for autoplay players, restarts the countdown path.
     /// </summary>
     public void _ReplayVideo()
     {
@@ -461,18 +471,23 @@ public class videoplayerUI : MonoBehaviour
         if (_proxyMediaPlayer != null)
         {
             _proxyMediaPlayer._IsVideoFinishedPlaying = false;
+            _proxyMediaPlayer.SeekTo(0);
+            _proxyMediaPlayer.GetComponent<MeshRenderer>().enabled = true;
+            _proxyMediaPlayer._playButton.GetComponent<BoxCollider>().enabled = true;
             PLEventManager_CurrentlyLoseTrackedObject_EH(_proxyMediaPlayer.transform.parent.gameObject);
             PLEventManager_CurrentlyTrackedObject_EH(_proxyMediaPlayer.transform.parent.gameObject);
         }       
     }
     /// <summary>
-    /// Skip marks the video finished and jumps straight to the end-of-video view.
+    /// Skip stops a pending countdown or retry, marks the video finished and jumps straight to the
+    /// end-of-video view.
     /// </summary>
     public void _SkipVideo()
     {
         Debug.Log("skip Hit");
         if (_proxyMediaPlayer != null)
         {
+            cancelHandleTaproutine();
             _proxyMediaPlayer._IsVideoFinishedPlaying = true;
             PLEventManager_VideoReachedEnd_EH();
         }

@@ -62,6 +62,8 @@ public class JobTests : AppTest
 		Assert.Equal("Setup2", Engine.ActiveScene);
 		Assert.Equal(6, GD._augmentItems._items.Count);
 		Assert.NotNull(GD._assetBundles["abv2"].LoadAsset("door"));
+		Do("load Setup1b", "wait 4.6");
+		Assert.NotNull(GD._assetBundles["abv2"].LoadAsset("door"));
 	}
 
 	[Fact]

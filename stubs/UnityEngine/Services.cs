@@ -87,9 +87,21 @@ namespace UnityEngine
 	/// </summary>
 	public class AssetBundle : Object
 	{
+		static readonly HashSet<string> loadedFiles = new HashSet<string>();
 		readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		string file;
 
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Parse(File.ReadAllText(path)) : null; }
+		/// <summary>Null for a missing file, or for one whose bundle is loaded and not unloaded yet, as in Unity.</summary>
+		public static AssetBundle LoadFromFile(string path)
+		{
+			if (!File.Exists(path)) return null;
+			if (!loadedFiles.Add(Path.GetFullPath(path))) { Debug.LogError("AssetBundle " + path + " is loaded already"); return null; }
+			AssetBundle ab = Parse(File.ReadAllText(path));
+			ab.file = Path.GetFullPath(path);
+			return ab;
+		}
+
+		public void Unload(bool unloadAllLoadedObjects) { if (file != null) loadedFiles.Remove(file); }
 
 		internal static AssetBundle Parse(string text)
 		{

@@ -48,6 +48,8 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : MonoBehaviour
 	{
 		public bool IsPointerOverGameObject() { return false; }
+		/// <summary>The stand-in lays out no UI, so no touch is over it either.</summary>
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
 	}
 }
 

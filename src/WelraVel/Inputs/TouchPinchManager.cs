@@ -67,7 +67,7 @@ namespace WelraVel.Inputs
 		{
 			// Touches over UI elements are ignored so buttons and the info panel don't also move
 			// the model.
-			if(_eventSystem.IsPointerOverGameObject())
+			if(_eventSystem.IsPointerOverGameObject() || (Input.touches.Length > 0 && _eventSystem.IsPointerOverGameObject(Input.touches[0].fingerId)))
 				return;
 
 			if(_object != null)
@@ -155,6 +155,7 @@ namespace WelraVel.Inputs
 				_isRotateStart = false;
 				_isPaningStart = false;
 				_isFirstTouchActive = false;
+				_raycastInfoObject = null;
 				timer = 0;
 			}
 			#endregion Common Raycasting End
