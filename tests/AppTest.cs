@@ -60,6 +60,13 @@ public abstract class AppTest : IDisposable
 		Server.Root = root;
 	}
 
+	/// <summary>Serves a copy of the content whose v1 mapping has TEXT replaced.</summary>
+	protected void ServeMapV1(string text, string replacement)
+	{
+		const string map = "demo/assets/unity3d/versions/v1/mapv1.xml";
+		Serve((map, File.ReadAllText(Path.Combine(Content, map)).Replace(text, replacement)));
+	}
+
 	/// <summary>No server answers: the app is offline.</summary>
 	protected static void Offline() { Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + Server.ClosedPort); }
 
