@@ -141,7 +141,7 @@ public class videoplayerUI : MonoBehaviour
             else if (_state == MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY)
             {
                 cancelHandleTaproutine();
-                StartCoroutine("callaiainHandleTap");
+                StartCoroutine("callAgainHandleTap");
             }
             else if (_state == MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR)
             {            	
@@ -156,7 +156,7 @@ public class videoplayerUI : MonoBehaviour
 	/// </summary>
 	void cancelHandleTaproutine()
 	{
-		StopCoroutine ("callaiainHandleTap");
+		StopCoroutine ("callAgainHandleTap");
 		StopCoroutine ("DelayedHandleTap");
 		if(_currentMediaPlayer!=null)
 		{
@@ -165,10 +165,10 @@ public class videoplayerUI : MonoBehaviour
 	}
 
 
-	IEnumerator callaiainHandleTap()
+	IEnumerator callAgainHandleTap()
 	{
 		yield return new WaitForSeconds (0.5f);
-		_CondinalHandleTap ();
+		_ConditionalHandleTap ();
 	}
 
 	/// <summary>
@@ -194,7 +194,7 @@ public class videoplayerUI : MonoBehaviour
 	/// plays straight away if it was played before, or otherwise after the countdown. Finished
 	/// video: goes straight to the model view.
 	/// </summary>
-	void _CondinalHandleTap()
+	void _ConditionalHandleTap()
 	{
 		if (!_currentMediaPlayer._IsVideoFinishedPlaying) 
 		{
@@ -340,7 +340,7 @@ public class videoplayerUI : MonoBehaviour
 		if (_proxymedia.m_bAutoPlay)
 		{
 			_currentMediaPlayer = _proxymedia;
-					_CondinalHandleTap();
+					_ConditionalHandleTap();
 		}
 
             if (_currentMediaPlayer != null)
@@ -376,7 +376,7 @@ public class videoplayerUI : MonoBehaviour
             PrefabBank._infobtn.SetActive(false);
         }
         StopCoroutine("DelayedHandleTap");
-        StopCoroutine("callaiainHandleTap");
+        StopCoroutine("callAgainHandleTap");
         // Clearing the current player means a later autoplay or tap has to pick a player again.
         _currentMediaPlayer = null;
         MediaPlayerCtrl[] _allPLayers = FindObjectsOfType<MediaPlayerCtrl>();
@@ -426,7 +426,6 @@ public class videoplayerUI : MonoBehaviour
         Camera[] cams = cam.GetComponentsInChildren<Camera>();
         Ray ray = cams[0].ScreenPointToRay(screenPoint);
         RaycastHit hit;
-        hit = new RaycastHit();
         MediaPlayerCtrl mediaPlayer = null;
         if (Physics.Raycast(ray, out hit, 10000))
         {
