@@ -40,7 +40,7 @@ public class DataSetLoader : MonoBehaviour
 
 	private void loadDataset(){
 
-		if(versionCounter == 0){
+		if(versionCounter == GD.BASE_VERSION_NO){
 		
 		} else if(GD._shouldLoadDataSet){
 			Debug.Log("Version ::::::   " + versionCounter + "     :");

@@ -28,7 +28,7 @@ public class preLoading : MonoBehaviour
 
         if (!PlayerPrefs.HasKey("AppVersion"))
         {
-            PlayerPrefs.SetInt("AppVersion", 0);
+            PlayerPrefs.SetInt("AppVersion", GD.BASE_VERSION_NO);
         }
 
         GD._currentAppVersion = PlayerPrefs.GetInt("AppVersion");

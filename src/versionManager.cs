@@ -102,7 +102,7 @@ public class versionManager : MonoBehaviour
 		else
 		{
 			Debug.Log("CheckFiles   ::  ");
-			if(GD._estimatedDownloadSize < 1024)
+			if(GD._estimatedDownloadSize < GD.TO_MB)
 			{
 				_estimatingDownloadSizeTxt.text = "Estimated download size : " + GD._estimatedDownloadSize + " KB";
 			}
