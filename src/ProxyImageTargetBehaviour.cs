@@ -79,10 +79,10 @@ public class ProxyImageTargetBehaviour : MonoBehaviour
 		
 		Debug.Log ("I am not a video" + _trackableName + " , " + _augmentItem._assetBundlePrefab);
 		
-		_augmetedVideoPrefab = GameObject.Instantiate (PrefabBank._videoPrefab) as GameObject;
-		_augmetedVideoButtonPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonPrefab) as GameObject;
-		_augmetedVideoButtonIconPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonIconPrefab) as GameObject;
-		_augmetedNoInternetIconPrefab = GameObject.Instantiate (PrefabBank._noInternetIconPrefab) as GameObject;
+		_augmetedVideoPrefab = GameObject.Instantiate (PrefabBank._videoPrefab);
+		_augmetedVideoButtonPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonPrefab);
+		_augmetedVideoButtonIconPrefab = GameObject.Instantiate (PrefabBank._videoPlayButtonIconPrefab);
+		_augmetedNoInternetIconPrefab = GameObject.Instantiate (PrefabBank._noInternetIconPrefab);
 
 		Debug.Log("@@@@@@@@ " + (_augmetedPrefab == null));
 			

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using WelraVel.Inputs;
 using UnityEngine.EventSystems;
 
 namespace WelraVel.Inputs
@@ -97,7 +96,6 @@ namespace WelraVel.Inputs
 
 			if(_touches.Length == 1 && _touches.Length < 2 && !_isPaningStart && !_isRotateStart)
 			{
-				Touch touch = Input.touches[0];
 				ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 				RaycastHit hit;
 
