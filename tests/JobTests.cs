@@ -1,4 +1,4 @@
-// One short test a job of DESIGN.md's list, through the example's scenes and commands.
+// One short test for each job the app does, through the example's scenes and commands.
 using System.IO;
 using System.Linq;
 using UnityEngine;
